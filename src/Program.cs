@@ -30,7 +30,7 @@ namespace AssemblyTester
       return Console.ReadLine().Trim();
     }
 
-    static T PromptRepeat<T>( Func<string,T> func )
+    internal static T PromptRepeat<T>( Func<string,T> func )
     {
       while ( true ) {
         string input = Prompt();
@@ -44,7 +44,7 @@ namespace AssemblyTester
       }
     }
 
-    static int PromptInt()
+    internal static int PromptInt()
     {
       return PromptRepeat( e => int.Parse( e ) );
     }

@@ -49,5 +49,32 @@ namespace com.evritro.SelectiveAPI
         Console.WriteLine( "{0} = {1}" , p.Name , p.GetValue( o ) );
       }
     }
+
+    public static void TestPageRank()
+    {
+      var types = APITypes();
+      int n = types.Length;
+      // Each type links once to every other API type that its public members name (property
+      // types through their accessors).
+      var links = types.Select( t => t.GetFields().Select( f => f.FieldType ).
+          Concat( t.GetMethods().Select( m => m.ReturnType ) ).
+          Concat( t.GetMethods().Concat<MethodBase>( t.GetConstructors() ).SelectMany( m => m.GetParameters() ).Select( p => p.ParameterType ) ).
+          Distinct().Where( u => u != t && types.Contains( u ) ).ToArray() ).ToArray();
+      var rank = types.Select( t => 1.0 / n ).ToArray();
+      for ( int round = 0 ; round < 50 ; round++ ) {
+        var next = types.Select( t => 0.15 / n ).ToArray();
+        for ( int i = 0 ; i < n ; i++ ) {
+          // A type with no links shares its rank among all types.
+          var to = links[ i ].Length > 0 ? links[ i ] : types;
+          foreach ( var u in to ) {
+            next[ Array.IndexOf( types , u ) ] += 0.85 * rank[ i ] / to.Length;
+          }
+        }
+        rank = next;
+      }
+      foreach ( int i in Enumerable.Range( 0 , n ).OrderByDescending( i => rank[ i ] ) ) {
+        Console.WriteLine( "{0:F4} {1}" , rank[ i ] , types[ i ].FullName );
+      }
+    }
   }
 }

@@ -92,6 +92,7 @@ namespace AssemblyTester
     {
       var actions = new Dictionary<MenuSelection,Action>();
       actions[ MenuSelection.Exit ] = DoExit;
+      actions[ MenuSelection.PageRank ] = com.evritro.SelectiveAPI.ConsoleAPITesting.TestPageRank;
       actions[ MenuSelection.APIMethods ] = com.evritro.SelectiveAPI.ConsoleAPITesting.TestAPIMethods;
       actions[ MenuSelection.APIObjects ] = com.evritro.SelectiveAPI.ConsoleAPITesting.TestAPIObjects;
       while ( true ) {

@@ -3,6 +3,8 @@ namespace Sample
 {
   public static class Calc
   {
+    public static Point Origin = new Point( 0 , 0 );
+
     public static int Add( int a , int b ) { return a + b; }
   }
 

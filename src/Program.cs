@@ -18,7 +18,7 @@ namespace AssemblyTester
     {
       // Entries are listed in ascending numeric order, so the printed numbers match what
       // PromptEnum accepts, with Exit as 0.
-      foreach (MenuSelection s in MenuSelection.GetValues(typeof(MenuSelection)).
+      foreach (MenuSelection s in Enum.GetValues(typeof(MenuSelection)).
           Cast<MenuSelection>().OrderBy(m => (int)m)) {
         Console.WriteLine( "{0}: {1}" , (int)s , s.ToString() );
       }
